@@ -147,22 +147,28 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
-            List<MonoBehaviour> scripts = Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
-            foreach (MonoBehaviour script in scripts.Where(s => !s.started))
-            {
-                script.started = true;
-                Send(script, "Start");
-            }
-            foreach (MonoBehaviour script in scripts)
+            foreach (MonoBehaviour script in StartNew())
             {
                 Send(script, "Update");
             }
+            StartNew(); //what Update instantiated starts before it can touch anything, as in Unity
             Physics2D.Step();
             foreach (Object obj in DestroyQueue.ToList())
             {
                 Remove(obj);
             }
             DestroyQueue.Clear();
+        }
+
+        static List<MonoBehaviour> StartNew()
+        {
+            List<MonoBehaviour> scripts = Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            foreach (MonoBehaviour script in scripts.Where(s => !s.started))
+            {
+                script.started = true;
+                Send(script, "Start");
+            }
+            return scripts;
         }
 
         static void Remove(Object obj)
