@@ -169,13 +169,14 @@ public class Scene
         var report = new StringBuilder($"frame {Frame}  player {Manager.Player.transform.position}  camera {camera.position}\n{string.Join("  ", texts)}  enemies {Manager.AllEnemies.Count}\n");
         Tilemap main = Manager.TileMap.GetComponent<Tilemap>(), front = Manager.TileMapFrontLayer.GetComponent<Tilemap>();
         Vector3Int corner = main.WorldToCell(camera.position + new Vector3(-4f, 3f));
+        Vector3Int player = main.WorldToCell(Manager.Player.transform.position);
         Vector3Int[] enemies = GameObject.FindGameObjectsWithTag("Enemy").Select(e => main.WorldToCell(e.transform.position)).ToArray();
         for (int y = corner.y; y > corner.y - 24; y--)
         {
             for (int x = corner.x; x < corner.x + 32; x++)
             {
                 var cell = new Vector3Int(x, y, 0);
-                report.Append(cell == main.WorldToCell(Manager.Player.transform.position) ? '@' : enemies.Contains(cell) ? 'E'
+                report.Append(cell == player ? '@' : enemies.Contains(cell) ? 'E'
                     : (front.GetTile(cell) ?? main.GetTile(cell))?.name[0] ?? '.');
             }
             report.Append('\n');
