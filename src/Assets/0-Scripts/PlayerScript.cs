@@ -30,7 +30,7 @@ public class PlayerScript : MonoBehaviour
     {
         Horizontal = Input.GetAxis("Horizontal");
         Vertical = Input.GetAxis("Vertical");
-        AirResistance = GetComponent<Rigidbody2D>().velocity.magnitude * 4;
+        AirResistance = GetComponent<Rigidbody2D>().velocity.magnitude * Time.deltaTime * 240f;
 
         if (AirResistance <= 0f)
         {
@@ -70,7 +70,7 @@ public class PlayerScript : MonoBehaviour
         else
         {
             HasReleasedJumpForHover = false;
-            ManaHealthbar.GetComponent<HealthbarScript>().Health += 2f;
+            ManaHealthbar.GetComponent<HealthbarScript>().Health += Time.deltaTime * 120f;
         }
 
         IsHover = false;
@@ -79,28 +79,28 @@ public class PlayerScript : MonoBehaviour
         {
             IsHover = true;
             GetComponent<Rigidbody2D>().AddForce(new Vector2(0f, 270f * Time.deltaTime));
-            ManaHealthbar.GetComponent<HealthbarScript>().Health -= 0.7f;
+            ManaHealthbar.GetComponent<HealthbarScript>().Health -= Time.deltaTime * 42f;
         }
 
         HoverParticleObject.SetActive(IsHover);
 
         if (GetComponent<Rigidbody2D>().velocity.magnitude < TerminalVelocity)
         {
-            GetComponent<Rigidbody2D>().AddForce(new Vector2(0f, -4f));
+            GetComponent<Rigidbody2D>().AddForce(new Vector2(0f, -240f * Time.deltaTime));
         }
 
         if (GameManager.GetComponent<GameManager>().IsInLiquid(transform.position))
         {
             if (GetComponent<Rigidbody2D>().velocity.y < 1)
             {
-                GetComponent<Rigidbody2D>().AddForce(new Vector2(0f, 7f));
+                GetComponent<Rigidbody2D>().AddForce(new Vector2(0f, 420f * Time.deltaTime));
             }
 
-            OxygenHealthbar.GetComponent<HealthbarScript>().Health -= 0.2f;
+            OxygenHealthbar.GetComponent<HealthbarScript>().Health -= Time.deltaTime * 12f;
         }
         else
         {
-            OxygenHealthbar.GetComponent<HealthbarScript>().Health += 1f;
+            OxygenHealthbar.GetComponent<HealthbarScript>().Health += Time.deltaTime * 60f;
         }
 
         if (OxygenHealthbar.GetComponent<HealthbarScript>().Health <= 0f)

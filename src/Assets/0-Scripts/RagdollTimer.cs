@@ -36,7 +36,7 @@ public class RagdollTimer : MonoBehaviour
             
             if (GameManager.GetComponent<GameManager>().IsInLiquid(transform.position) && GetComponent<Rigidbody2D>().velocity.y < 1) //lets swim a little you lava zombie things
             {
-                GetComponent<Rigidbody2D>().AddForce(new Vector2(0f, 14f));
+                GetComponent<Rigidbody2D>().AddForce(new Vector2(0f, 840f * Time.deltaTime));
                 GetComponent<Rigidbody2D>().angularDrag = 1f;
             }
         }

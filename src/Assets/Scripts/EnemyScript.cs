@@ -71,7 +71,7 @@ public class EnemyScript : MonoBehaviour
             }
             transform.GetComponent<Rigidbody2D>().AddForce((MoveToPlayerForceDirection).normalized * Time.deltaTime * speed);
 
-            AirResistance = this.GetComponent<Rigidbody2D>().velocity.magnitude*4;          
+            AirResistance = this.GetComponent<Rigidbody2D>().velocity.magnitude * Time.deltaTime * 240;          
             if (AirResistance <= 0)
             {
                 AirResistance = 0.05f;
@@ -89,7 +89,7 @@ public class EnemyScript : MonoBehaviour
 
             if (this.GetComponent<Rigidbody2D>().velocity.magnitude < TerminalVelocity)
             {
-                this.GetComponent<Rigidbody2D>().AddForce(new Vector2(0,-4));
+                this.GetComponent<Rigidbody2D>().AddForce(new Vector2(0, -240 * Time.deltaTime));
             }
 
             if (RelativeDistanceBetweenPlayer.magnitude > 0.5f && !IsJump)
