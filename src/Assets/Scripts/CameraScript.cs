@@ -19,8 +19,8 @@ public class CameraScript : MonoBehaviour
 
     void SetTargetCamShakePos()
     {
-        Vector3 test = new Vector3(Random.Range(-CameraShakeMagnitude, CameraShakeMagnitude),Random.Range(-CameraShakeMagnitude, CameraShakeMagnitude),-10);
-        TargetCamShakePos = test + GetProperCameraPosition();
+        Vector3 ShakeOffset = new Vector3(Random.Range(-CameraShakeMagnitude, CameraShakeMagnitude),Random.Range(-CameraShakeMagnitude, CameraShakeMagnitude),-10);
+        TargetCamShakePos = ShakeOffset + GetProperCameraPosition();
     }
 
     Vector3 GetProperCameraPosition()
@@ -32,9 +32,9 @@ public class CameraScript : MonoBehaviour
         return CameraPos;
     }
 
-    public void SetCameraShakeTimer(float Time, float Magnitude, float Speed)
+    public void SetCameraShakeTimer(float Duration, float Magnitude, float Speed)
     {
-        CameraShakeTimer = Time;
+        CameraShakeTimer = Duration;
         CameraShakeMagnitude = Magnitude;
         CameraShakeSpeed = Speed;
         IsCameraShake = true;

@@ -348,8 +348,8 @@ public class GameManager : MonoBehaviour
     {
         int randomX;
         int randomY;
-        int hmm = Random.Range(min,max);
-        for (int i = 0; i < hmm; i++)
+        int PrefabCount = Random.Range(min,max);
+        for (int i = 0; i < PrefabCount; i++)
         {
             int PrefabTextureChoose = Random.Range(0, PrefabTextures.Length);
             int PrefabTexture = PrefabTextures[PrefabTextureChoose];
@@ -465,7 +465,7 @@ public class GameManager : MonoBehaviour
         if (DispToPlayer.magnitude < 10f)
         {
             bool WaterBlockAbove = false;
-            bool WaterBlockAround = false;
+            bool MossBlockAround = false;
             bool FireBlockAround = false;
 
             for (int a = -1; a < 2; a++)
@@ -499,7 +499,7 @@ public class GameManager : MonoBehaviour
                         //check if there is moss around (for moss)
                         if (BlockArrays[i + a].Blocks[j + b].GetBlockType() == 9)
                         {
-                            WaterBlockAround = true;
+                            MossBlockAround = true;
                         }
                     }
                 }
@@ -513,7 +513,7 @@ public class GameManager : MonoBehaviour
             }
 
             //if there is moss around at least a tile
-            if (WaterBlockAround)
+            if (MossBlockAround)
             {
                 if (BlockArrays[i].Blocks[j].GetBlockType() == 2 || BlockArrays[i].Blocks[j].GetBlockType() == 5)
                 {
