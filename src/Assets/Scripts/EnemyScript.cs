@@ -69,7 +69,7 @@ public class EnemyScript : MonoBehaviour
             {
                 MoveToPlayerForceDirection = new Vector2(RelativeDistanceBetweenExplosive.x, 0);
             }
-            transform.GetComponent<Rigidbody2D>().AddForce((MoveToPlayerForceDirection).normalized * Time.deltaTime * speed);
+            transform.GetComponent<Rigidbody2D>().AddForce(MoveToPlayerForceDirection.normalized * Time.deltaTime * speed);
 
             AirResistance = this.GetComponent<Rigidbody2D>().velocity.magnitude * Time.deltaTime * 240;          
             if (AirResistance <= 0)

@@ -7,7 +7,7 @@ using Random = UnityEngine.Random;
 
 public class Block
 {
-    public UnityEngine.Vector2Int BlockPos;
+    public Vector2Int BlockPos;
     int BlockType;
     float BlockHardness;
     bool IsFlammable;

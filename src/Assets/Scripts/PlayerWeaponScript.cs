@@ -29,8 +29,7 @@ public class PlayerWeaponScript : MonoBehaviour
         transform.up = DistanceFromMouse.normalized;
 
         Vector3 MouseFromPlayer = PlayerGameobject.transform.position - mouseToWorldLocation;
-        Vector3 acc = PlayerGameobject.transform.position + (MouseFromPlayer.normalized * (-0.4f * (MouseFromPlayer.magnitude / 8f)));
-        transform.position = acc;
+        transform.position = PlayerGameobject.transform.position + (MouseFromPlayer.normalized * (-0.4f * (MouseFromPlayer.magnitude / 8f)));
 
         if (Input.GetMouseButtonDown(0))
         {
